@@ -1,0 +1,314 @@
+using cmsbeta5.Models;
+using System;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.Mvc;
+
+namespace cmsbeta4.Controllers
+{
+    public class AdminController : Controller
+    {
+      private  IDatabase db;
+        public AdminController(Database obj)
+        {
+            this.db = obj;
+
+        }
+        public ActionResult Index()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+          
+                return View();
+          
+           
+        }
+
+        public ActionResult AddTeacher()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            return View();
+        }
+        public ActionResult AddStudent()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            return View();
+        }
+        public ActionResult FreezeMember()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+
+            return View();
+        }
+        public ActionResult Messages()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            return View();
+        }
+        public ActionResult ResetPassword()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            return View();
+        }
+        public ActionResult changePassword()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            return View();
+        }
+        public ActionResult password()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            string pPassword = Request.Form["pPassword"];
+            string nPassword = Request.Form["nPassword"];
+            string userName = Request.Form["userName"];
+          
+            if (db.isValidLogin( "Admin", pPassword))
+            {
+               
+                    db.changePassword("Admin",nPassword);
+                    
+                
+                  
+            }
+            return RedirectToAction("Index", "Admin");
+        }
+        public ActionResult freeze(string loginId)
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            string id = Request.Form["id"];
+            if (id=="Admin")
+            {
+                return RedirectToAction("displayMsg","Admin",new { msg = "Cannot freeze Admin" });
+            }
+            db.freezeAccount(id);
+            return RedirectToAction("displayMsg", "Admin", new { msg = "Id has Been Freezed" });
+        }
+        public ActionResult resetPass(string id)
+        {
+
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+
+            db.resetPassword(id);
+            return RedirectToAction("Index", "Admin");
+        }
+        public ActionResult unfreezeAccount(string loginId)
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            db.unfreezeAccount(loginId);
+            return RedirectToAction("Index", "Admin");
+        }
+        public ActionResult class1(cmsbeta5.Models.Class obj)
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            try
+            {
+                cmsbeta5.Models.cmsDataBase dataBase = new cmsbeta5.Models.cmsDataBase();
+                int TotaStudents = obj.TotaStudents;
+                string name = obj.Name;
+                name = name.Replace(' ', '-');
+                name += "F";
+                char[] charArry = obj.year.ToCharArray(0, obj.year.Length);
+                if (charArry.Length <= 0)
+                {
+                    return RedirectToAction("addStudentError", "Admin");
+                }
+                name += charArry[charArry.Length - 2];
+                name += charArry[charArry.Length - 1];
+                charArry = obj.Fall.ToCharArray(0, obj.Fall.Length);
+                name += charArry[0];
+                obj.Name = name;
+                name = obj.Name;
+                for (int i = 0; i < TotaStudents; i++)
+                {
+                    string finall = name;
+                    finall += "5";
+                    if (i < 9)
+                    {
+                        finall += "0";
+                        finall += (i + 1);
+                    }
+                    else
+                    {
+                        finall += (i+1);
+                    }
+                    db.insertLogin(finall,"evrotra","student",obj.Name);
+                }
+                dataBase.Classes.Add(obj);
+                dataBase.SaveChanges();
+
+            }
+            catch (Exception e)
+            {
+                return RedirectToAction("displayMsg", "Admin", new { msg = "An error Has Occured" }); ;
+            }
+            return RedirectToAction("displayMsg", "Admin", new { msg = "Class Has been added" });
+        }
+        public ActionResult addingTeacher(cmsbeta5.Models.tcr obj)
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            try
+            {
+                char[] charArr = obj.Name.ToCharArray();
+
+                for (int i = 0; i < charArr.Length; i++)
+                {
+
+                    if (Char.IsDigit(charArr[i]) || charArr.Length == 0)
+                    {
+                        return RedirectToAction("addTeacherError", "Admin");
+                    }
+                }
+
+                cmsbeta5.Models.cmsDataBase db = new cmsbeta5.Models.cmsDataBase();
+                obj.LoginId = obj.Name.Replace(' ', '.');
+
+                cmsbeta5.Models.Login log = new cmsbeta5.Models.Login();
+                log.Id = obj.LoginId;
+                log.Password = "evrotra";
+                log.Status = "teacher";
+                db.Logins.Add(log);
+                db.SaveChanges();
+                db.tcrs.Add(obj);
+                db.SaveChanges();
+
+
+            }
+            catch (Exception e)
+            {
+                return RedirectToAction("addTeacherError", "Admin");
+            }
+            return RedirectToAction("displayMsg", "Admin", new { msg = "Teacher Has been Added" });
+
+        }
+        public ActionResult addStudentError()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            return View();
+        }
+        public ActionResult addTeacherError()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            return View();
+        }
+        public ActionResult ForgertPassword()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            return View();
+        }
+       
+        public ActionResult AssignSubject()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            return View();
+        }
+        public ActionResult setSubjects(cmsbeta5.Models.Subject obj)
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            try
+            {
+                cmsbeta5.Models.Subject s = new cmsbeta5.Models.Subject();
+                cmsbeta5.Models.cmsDataBase db = new cmsbeta5.Models.cmsDataBase();
+                int id = 22;
+                s.Id = id;
+                s.Name = obj.Name;
+                s.TeacherId = obj.TeacherId;
+                s.ClassName = obj.ClassName;
+                db.Subjects.Add(s);
+                db.SaveChanges();
+            }
+            catch (Exception e)
+            {
+                return RedirectToAction("displayMsg", "Admin", new { msg = "An Error Has Occured" }); ;
+
+            }
+            return RedirectToAction("displayMsg", "Admin", new { msg = "Subject Has been set" });
+
+        }
+        public ActionResult listOfFreezeAccounts()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+
+            List<Login> list = db.listOfFreezeAccounts();
+            if (list==null)
+            {
+                list = new List<Login>();
+                cmsbeta5.Models.Login l = new Login();
+                l.Id = "No current Freeze Accounts";
+                list.Add(l);
+            }
+            ViewBag.list = list;
+
+            return View();
+        }
+        public ActionResult activity1()
+        {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
+            return View();
+        }
+        public ActionResult displayMsg(string msg)
+        {
+            ViewBag.msg = msg;
+            return View();
+        }
+    }
+    
+}
