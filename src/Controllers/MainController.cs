@@ -42,7 +42,7 @@ namespace cmsbeta5.Controllers
                else if (ob.Id.Contains("."))
                 {
                     tcr temp = sobj.tcrs.Where(x => x.LoginId == ob.Id).Select(x => x).First();
-                    return RedirectToAction("", "Teacher", new { name = temp.Name });
+                    return RedirectToAction("", "Teacher", new { id = temp.Name });
                 }
                 Student t = db.findStudent(ob.Id);
                 if (t==null)

@@ -94,7 +94,7 @@ namespace cmsbeta5.Controllers
 
                 string name = Path.GetFileName(file.FileName);
 
-                file.SaveAs(Server.MapPath("~\\Files\\" + name));
+                file.SaveAs(Server.MapPath("~/Files/" + name));
 
                 fileName = name;
             }

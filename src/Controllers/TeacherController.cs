@@ -148,7 +148,7 @@ namespace cmsbeta5.Controllers
             {
                 HttpPostedFileBase file = Request.Files[i];
 
-                file.SaveAs(Server.MapPath("~\\Files\\" + Path.GetFileName(file.FileName)));
+                file.SaveAs(Server.MapPath("~/Files/" + Path.GetFileName(file.FileName)));
             }
             return View("Activity1");
         }
@@ -169,7 +169,7 @@ namespace cmsbeta5.Controllers
                 {
                     HttpPostedFileBase file = Request.Files[i];
                     filename = Path.GetFileName(file.FileName);
-                    file.SaveAs(Server.MapPath("~\\Files\\" + filename));
+                    file.SaveAs(Server.MapPath("~/Files/" + filename));
                 }
 
                 String description = Request.Form["description"];
@@ -324,9 +324,9 @@ namespace cmsbeta5.Controllers
             String subjectId = Request.Form["subjectId"];
             int subId = int.Parse(subjectId);
 
-            if (db.insertDate(className, subId, year, day, month))
+            if (db.insertDate(className, subId, day, month, year))
             {
-                int i = db.getDateId(className, subId, year, day, month);
+                int i = db.getDateId(className, subId, day, month, year);
                 List<Student> s = db.listOfStudents(className);
                 foreach (Student stu in s)
                 {

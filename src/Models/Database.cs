@@ -130,6 +130,7 @@ namespace cmsbeta5.Models
            Assignment temp = new Assignment();
            temp.activityId = activityId;
            temp.studentId = studentId;
+           temp.filepath = filePath;
            context.Assignments.Add(temp);
            context.SaveChanges();
         }
@@ -357,7 +358,7 @@ namespace cmsbeta5.Models
                 var temp = from x in context.Activities
                            where x.teacherId==teacherId
                            select x;
-                foreach(var x in temp){
+                foreach(var x in temp.ToList()){
                     var temp1 = from y in context.Assignments
                     where y.activityId == x.Id
                     select y;

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="cmsbeta5.MvcApplication" Language="C#" %>
