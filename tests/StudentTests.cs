@@ -1,0 +1,61 @@
+using Xunit;
+
+namespace cmsbeta5.Tests;
+
+public class StudentTests
+{
+    [Fact]
+    public async Task SubmittingAnAssignmentMarksItSubmitted()
+    {
+        var school = await School.Make(1);
+        var id = school.Students[0];
+        var student = await school.SignIn(id);
+        Assert.Contains("No current Activities", (await student.Get("Student/Index/" + id)).Body);
+
+        var teacher = await school.SignIn(school.TeacherId);
+        await teacher.Upload("Teacher/createActivity", "t" + Browser.Letters() + ".txt", "x", ("teacherId", school.TeacherId), ("className", school.Class), ("description", "Essay"));
+        var home = (await student.Get("Student/Index/" + id)).Body;
+        Assert.Contains("Not submitted", home);
+        var activityId = home.Split("name=\"activityId\" value=\"")[1].Split('"')[0];
+
+        var file = "s" + Browser.Letters() + ".txt";
+        Assert.Equal("/Student/Index/" + id, (await student.Upload("Student/save", file, "my work", ("studentId", id), ("activityId", activityId))).Location);
+        Assert.Contains("<td>Submitted</td>", (await student.Get("Student/Index/" + id)).Body);
+        Assert.Equal("my work", (await student.Get("Student/Download/" + file)).Body);
+    }
+
+    [Fact]
+    public async Task DownloadRefusesNamesOutsideFiles()
+    {
+        var page = await new Browser().Get("Student/Download?id=..%2FWeb.config");
+        Assert.Equal(System.Net.HttpStatusCode.NotFound, page.Status);
+        Assert.DoesNotContain("connectionString", page.Body);
+    }
+
+    [Fact]
+    public async Task InfoShowsGradeAndAttendance()
+    {
+        var school = await School.Make(1);
+        var id = school.Students[0];
+        var teacher = await school.SignIn(school.TeacherId);
+        await teacher.Post("Teacher/finalMarks", ("className", school.Class), (id, "77"));
+        var subjectId = (await teacher.Get("Teacher/MarkAttendence?o1=" + school.Class)).Body.Split("name=\"subjectId\" value=\"")[1].Split('"')[0];
+        await teacher.Post("Teacher/attendence", ("date", "2026-04-01"), ("className", school.Class), ("subjectId", subjectId), (id, "on"));
+        await teacher.Post("Teacher/attendence", ("date", "2026-04-02"), ("className", school.Class), ("subjectId", subjectId));
+
+        var info = (await (await school.SignIn(id)).Get("Student/displayStudentInfo/" + id)).Body;
+        Assert.Contains($"<td>{school.Subject}</td><td>B+</td><td>50</td>", info);
+    }
+
+    [Fact]
+    public async Task ChangingThePasswordNeedsTheOldOne()
+    {
+        var school = await School.Make(1);
+        var id = school.Students[0];
+        var student = await school.SignIn(id);
+        await student.Post("Student/password", ("userName", id), ("pPassword", "wrong"), ("nPassword", "new"));
+        Assert.Equal("/Main/loginError", await new Browser().SignIn(id, "new"));
+        await student.Post("Student/password", ("userName", id), ("pPassword", "evrotra"), ("nPassword", "new"));
+        Assert.Equal("/Student/Index/" + id, await new Browser().SignIn(id, "new"));
+    }
+}
