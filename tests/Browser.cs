@@ -17,6 +17,10 @@ public class Browser
         Timeout = TimeSpan.FromMinutes(3),
     };
 
+    /// <summary>The value of the first hidden field with that name after the given text on a page.</summary>
+    public static string Field(string html, string name, string after = "") =>
+        html[html.IndexOf(after)..].Split($"name=\"{name}\" value=\"")[1].Split('"')[0];
+
     public static string Letters(int n = 8) => new(Enumerable.Range(0, n).Select(_ => (char)('a' + random.Next(26))).ToArray());
 
     public async Task<Page> Send(HttpRequestMessage request)

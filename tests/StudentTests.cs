@@ -16,7 +16,7 @@ public class StudentTests
         await teacher.Upload("Teacher/createActivity", "t" + Browser.Letters() + ".txt", "x", ("teacherId", school.TeacherId), ("className", school.Class), ("description", "Essay"));
         var home = (await student.Get("Student/Index/" + id)).Body;
         Assert.Contains("Not submitted", home);
-        var activityId = home.Split("name=\"activityId\" value=\"")[1].Split('"')[0];
+        var activityId = Browser.Field(home, "activityId");
 
         var file = "s" + Browser.Letters() + ".txt";
         Assert.Equal("/Student/Index/" + id, (await student.Upload("Student/save", file, "my work", ("studentId", id), ("activityId", activityId))).Location);
@@ -39,7 +39,7 @@ public class StudentTests
         var id = school.Students[0];
         var teacher = await school.SignIn(school.TeacherId);
         await teacher.Post("Teacher/finalMarks", ("className", school.Class), (id, "77"));
-        var subjectId = (await teacher.Get("Teacher/MarkAttendence?o1=" + school.Class)).Body.Split("name=\"subjectId\" value=\"")[1].Split('"')[0];
+        var subjectId = Browser.Field((await teacher.Get("Teacher/MarkAttendence?o1=" + school.Class)).Body, "subjectId");
         await teacher.Post("Teacher/attendence", ("date", "2026-04-01"), ("className", school.Class), ("subjectId", subjectId), (id, "on"));
         await teacher.Post("Teacher/attendence", ("date", "2026-04-02"), ("className", school.Class), ("subjectId", subjectId));
 

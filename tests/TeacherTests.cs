@@ -17,7 +17,7 @@ public class TeacherTests
     {
         var browser = await school.SignIn(student);
         var home = (await browser.Get("Student/Index/" + student)).Body;
-        var activityId = home[(home.IndexOf(description))..].Split("name=\"activityId\" value=\"")[1].Split('"')[0];
+        var activityId = Browser.Field(home, "activityId", description);
         await browser.Upload("Student/save", "sub" + Browser.Letters() + ".txt", "work", ("studentId", student), ("activityId", activityId));
     }
 
@@ -84,7 +84,7 @@ public class TeacherTests
         var school = await School.Make(2);
         var teacher = await school.SignIn(school.TeacherId);
         var form = (await teacher.Get("Teacher/MarkAttendence?o1=" + school.Class)).Body;
-        var subjectId = form.Split("name=\"subjectId\" value=\"")[1].Split('"')[0];
+        var subjectId = Browser.Field(form, "subjectId");
         (string, string)[] Day(string date, params string[] present) =>
             new[] { ("date", date), ("className", school.Class), ("subjectId", subjectId) }.Concat(present.Select(p => (p, "on"))).ToArray();
         await teacher.Post("Teacher/attendence", Day("2026-03-01", school.Students[0]));
