@@ -53,7 +53,9 @@ public class AdminTests
         var admin = await Browser.Admin();
         var student = school.Students[0];
         Assert.Contains("Freezed", (await admin.Post("Admin/freeze", ("id", student))).Location);
-        Assert.Equal("/Main/loginError", await new Browser().SignIn(student));
+        var frozen = new Browser();
+        Assert.Equal("/Main/loginError", await frozen.SignIn(student));
+        Assert.Equal("/", (await frozen.Get("Student/Index/" + student)).Location);
         Assert.Contains("Cannot%20freeze%20Admin", (await admin.Post("Admin/freeze", ("id", "Admin"))).Location);
 
         var list = await admin.Get("Admin/listOfFreezeAccounts");

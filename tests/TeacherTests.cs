@@ -5,9 +5,9 @@ namespace cmsbeta5.Tests;
 public class TeacherTests
 {
     /// <summary>Posts an activity through AddActivity's form fields and returns its description.</summary>
-    static async Task<string> PostActivity(Browser teacher, School school, string file, string text)
+    static async Task<string> PostActivity(Browser teacher, School school, string file, string text, string tail = "")
     {
-        var description = "Task" + Browser.Letters();
+        var description = "Task" + Browser.Letters() + tail;
         var done = await teacher.Upload("Teacher/createActivity", file, text, ("teacherId", school.TeacherId), ("className", school.Class), ("description", description));
         Assert.Contains("Uploaded", done.Location);
         return description;
@@ -17,7 +17,7 @@ public class TeacherTests
     {
         var browser = await school.SignIn(student);
         var home = (await browser.Get("Student/Index/" + student)).Body;
-        var activityId = Browser.Field(home, "activityId", description);
+        var activityId = Browser.Field(home, "activityId", System.Net.WebUtility.HtmlEncode(description));
         await browser.Upload("Student/save", "sub" + Browser.Letters() + ".txt", "work", ("studentId", student), ("activityId", activityId));
     }
 
@@ -32,6 +32,7 @@ public class TeacherTests
         Assert.Contains(school.Subject, home);
         Assert.Contains("ClassMenu?className=" + school.Class, home);
         Assert.Contains($"<td>{school.Students[1]}</td><td>{description}</td><td>{school.Class}</td>", home);
+        Assert.Equal(System.Net.HttpStatusCode.NotFound, (await teacher.Get("Teacher/Index?id=Nobody")).Status);
     }
 
     [Fact]
@@ -39,17 +40,19 @@ public class TeacherTests
     {
         var school = await School.Make();
         var teacher = await school.SignIn(school.TeacherId);
-        var first = await PostActivity(teacher, school, "a" + Browser.Letters() + ".txt", "x");
+        var first = await PostActivity(teacher, school, "a" + Browser.Letters() + ".txt", "x", " 1<2&3");
         var second = await PostActivity(teacher, school, "a" + Browser.Letters() + ".txt", "x");
         await Submit(school, school.Students[0], first);
         await Submit(school, school.Students[0], second);
 
         var found = (await teacher.Get($"Teacher/searchResult?keywords={second}&teacherName={Uri.EscapeDataString(school.Teacher)}")).Body;
         Assert.Contains(second, found);
-        Assert.DoesNotContain(first, found);
+        Assert.DoesNotContain(first.Split(' ')[0], found);
+        Assert.Equal("/", (await new Browser().Get($"Teacher/searchResult?keywords={second}&teacherName={Uri.EscapeDataString(school.Teacher)}")).Location);
         var json = (await teacher.Post("Teacher/Search", ("input", first), ("id", school.Teacher))).Body;
-        Assert.Contains(first, json);
-        Assert.DoesNotContain(second, json);
+        var table = System.Text.Json.JsonSerializer.Deserialize<string>(json);
+        Assert.Contains("<td>" + System.Net.WebUtility.HtmlEncode(first) + "</td>", table);
+        Assert.DoesNotContain(second, table);
     }
 
     [Fact]
@@ -76,6 +79,8 @@ public class TeacherTests
         var upload = "up" + Browser.Letters() + ".txt";
         Assert.Contains("Upload a file", (await teacher.Upload("Teacher/save", upload, "uploaded")).Body);
         Assert.Equal("uploaded", (await student.Get("Student/Download/" + upload)).Body);
+        Assert.Equal(System.Net.HttpStatusCode.NotFound, (await student.Get("Files/" + upload)).Status);
+        Assert.Equal("/", (await new Browser().Upload("Teacher/save", "anon" + upload, "x")).Location);
     }
 
     [Fact]

@@ -27,13 +27,13 @@ namespace cmsbeta5.Controllers
             cmsDataBase sobj = new cmsDataBase();
             if (db.isValidLogin(ob.Id, ob.Password))
             {
-               Login login =  sobj.Logins.Where(x =>x.Id == ob.Id && x.Password == ob.Password).Select(x=>x).First();
+               Login login =  sobj.Logins.Where(x =>x.Id == ob.Id).Select(x=>x).First();
                 
-                Session["user"] = ob.Id;
                 if (login.Status.Contains("freeze"))
                 {
                     return RedirectToAction("loginError","Main");
                 }
+                Session["user"] = ob.Id;
                 if (ob.Id == "Admin")
                 {
 

@@ -20,7 +20,7 @@ namespace cmsbeta5.Controllers
 
         public ActionResult Index(string id)
         {
-            if (Session["user"] == null)
+            if (Session["user"] == null || (string)Session["user"] != id)
             {
                 return RedirectToAction("Index", "Main");
             }
@@ -78,7 +78,7 @@ namespace cmsbeta5.Controllers
         [HttpPost]
         public ActionResult save()
         {
-            if (Session["user"] == null)
+            if (Session["user"] == null || (string)Session["user"] != Request.Form["studentId"])
             {
                 return RedirectToAction("Index", "Main");
             }
@@ -92,7 +92,7 @@ namespace cmsbeta5.Controllers
 
                 HttpPostedFileBase file = Request.Files[i];
 
-                string name = Path.GetFileName(file.FileName);
+                string name = id + "_" + Path.GetFileName(file.FileName);
 
                 file.SaveAs(Server.MapPath("~/Files/" + name));
 
@@ -164,6 +164,10 @@ namespace cmsbeta5.Controllers
 
         public ActionResult displayStudentInfo(string id)
         {
+            if (Session["user"] == null || (string)Session["user"] != id)
+            {
+                return RedirectToAction("Index", "Main");
+            }
 
             List<Subject> list = db.findClass(id);
 
@@ -185,8 +189,12 @@ namespace cmsbeta5.Controllers
         }
 
 
-        public FileResult Download(string id)
+        public ActionResult Download(string id)
         {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
             var contentType = "application/*";
 
             var baseDir = Path.GetFullPath(Server.MapPath("~/Files/"));

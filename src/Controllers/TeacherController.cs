@@ -36,6 +36,10 @@ namespace cmsbeta5.Controllers
                 teacher.LoginId = q.First().LoginId;
                 teacher.Name = q.First().Name;
             }
+            else
+            {
+                throw new HttpException(404, "Teacher not found");
+            }
 
                ViewBag.teacher = teacher;
 
@@ -87,6 +91,10 @@ namespace cmsbeta5.Controllers
 
         public ActionResult searchResult(String keywords, String teacherName)
         {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
             List<Subject> listofclass=null;
 
             cmsDataBase entries = new cmsDataBase();
@@ -98,6 +106,10 @@ namespace cmsbeta5.Controllers
                 teacher = new tcr();
                 teacher.LoginId = q.First().LoginId;
                 teacher.Name = q.First().Name;
+            }
+            else
+            {
+                throw new HttpException(404, "Teacher not found");
             }
 
             ViewBag.teacher = teacher;
@@ -144,6 +156,10 @@ namespace cmsbeta5.Controllers
 
         public ActionResult save()
         {
+            if (Session["user"] == null)
+            {
+                return RedirectToAction("Index", "Main");
+            }
             for (int i = 0; i < Request.Files.Count; i++)
             {
                 HttpPostedFileBase file = Request.Files[i];
@@ -409,6 +425,7 @@ namespace cmsbeta5.Controllers
                 Grade grade = new Grade();
                 grade.studentId ="Marks Has not been Graded yet";
                 grade.grade1 = "F";
+                list.Add(grade);
                 status = "a";
                 ViewBag.list = list;
             }
@@ -432,7 +449,8 @@ namespace cmsbeta5.Controllers
                         }
                         status="";
                     }
-                    ViewBag.markheck = status;
+                    ViewBag.markcheck = status;
+                    ViewBag.status = per;
                     ViewBag.list = list;
                 }
                 catch (Exception e)
@@ -572,6 +590,10 @@ namespace cmsbeta5.Controllers
                 teacher.LoginId = q.First().LoginId;
                 teacher.Name = q.First().Name;
             }
+            else
+            {
+                throw new HttpException(404, "Teacher not found");
+            }
 
             ViewBag.teacher = teacher;
 
@@ -604,7 +626,7 @@ namespace cmsbeta5.Controllers
                 result = new List<string[]>();
                 result.Add(a);
             }
-            String output = "<table class=\"table table-bordered table-responsive\" style=\"width:600px;margin-left:420px;color:green;margin-top:100px\" <tr>"
+            String output = "<table class=\"table table-bordered table-responsive\" style=\"width:600px;margin-left:420px;color:green;margin-top:100px\"> <tr>"
      + "     <th>            Student Id        </th>  "
      + "     <th>          Assignment Description     </th>  "
      + "      <th>            Class Name       </th>  "
@@ -617,9 +639,9 @@ namespace cmsbeta5.Controllers
                 {
 
                     output += " <tr>  ";
-                    output += "<td>" + output1[0] + "</td> ";
-                    output += "<td>" + output1[1] + "</td> ";
-                    output += "<td>" + output1[2] + " </td> ";
+                    output += "<td>" + HttpUtility.HtmlEncode(output1[0]) + "</td> ";
+                    output += "<td>" + HttpUtility.HtmlEncode(output1[1]) + "</td> ";
+                    output += "<td>" + HttpUtility.HtmlEncode(output1[2]) + " </td> ";
                     output += "</tr>";
                 }
             }

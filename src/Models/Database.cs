@@ -3,13 +3,14 @@ namespace cmsbeta5.Models
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Web.Helpers;
     
     public class Database : IDatabase
     {
         cmsDataBase context = new cmsDataBase();
         public bool isValidLogin(string id, string password)
         {
-            List<Login> temp = context.Logins.Where(x => x.Id.Equals(id)).Where(y=>y.Password.Equals(password)).ToList();
+            List<Login> temp = context.Logins.Where(x => x.Id.Equals(id)).ToList().Where(y => password != null && Crypto.VerifyHashedPassword(y.Password, password)).ToList();
             if (temp.Count() > 0)
                 return true;
             return false;
@@ -21,7 +22,7 @@ namespace cmsbeta5.Models
             tempStudent.LoginId = id;
             tempStudent.ClassName = className;
             temp.Id = id;
-            temp.Password = password;
+            temp.Password = Crypto.HashPassword(password);
             temp.Status = status;
             context.Students.Add(tempStudent);
             context.Logins.Add(temp);
@@ -160,7 +161,7 @@ namespace cmsbeta5.Models
             temp.studentId = studentId;
             temp.grade1 = grade;
             temp.teacherId = teacherid;
-            var q = context.Subjects.Where(x=>x.TeacherId==teacherid).Select(x=>x).First().Id;            temp.subjectName = q;
+            var q = context.Subjects.Where(x=>x.TeacherId==teacherid && x.Name==subjectName).Select(x=>x).First().Id;            temp.subjectName = q;
             context.Grades.Add(temp);
             context.SaveChanges();
         }
@@ -179,7 +180,7 @@ namespace cmsbeta5.Models
             var temp = from x in context.Grades
                        where x.studentId == studentId
                        select x;
-            return temp.First();
+            return temp.FirstOrDefault();
         }
         public string[] getStudentData(string id,int subject)
         {
@@ -189,8 +190,8 @@ namespace cmsbeta5.Models
             var get=from x in context.Grades
                     where x.studentId==id && x.subjectName==sub.Id
                     select x;
-            var get1 = get.First();
-            data[1] = get1.grade1;
+            var get1 = get.FirstOrDefault();
+            data[1] = get1 == null ? null : get1.grade1;
 
             var pats = from x in context.attends
                          where x.subjectId == sub.Id
@@ -300,7 +301,7 @@ namespace cmsbeta5.Models
             Login log = temp.First();
             if (log == null)
                 return false;
-            log.Password = "RESET_PASSWORD_PLACEHOLDER";
+            log.Password = Crypto.HashPassword("RESET_PASSWORD_PLACEHOLDER");
             context.SaveChanges();
             return true;
 
@@ -348,7 +349,7 @@ namespace cmsbeta5.Models
                        where x.Id == loginId
                        select x;
             Login l1 = temp.First();
-            l1.Password = newPass;
+            l1.Password = Crypto.HashPassword(newPass);
             context.SaveChanges();
         }
         public List<string[]> dataOfAssignments(string teacherId)
@@ -381,16 +382,22 @@ namespace cmsbeta5.Models
             int num=numDays.Count();
 
             List<attend> ds = new List<attend>();
-            foreach (var v in numDays)
+            foreach (var v in numDays.OrderBy(x => x.Id))
             {
                 ds.Add(v);
             }
-            var ls = ds[ds.Count - 1];
-            prev[0] = ls.day;
-            prev[1] = ls.month;
-            var ls1 = ds[ds.Count - 2];
-            prev[2] = ls1.day;
-            prev[3] = ls1.month;
+            if (ds.Count > 0)
+            {
+                var ls = ds[ds.Count - 1];
+                prev[0] = ls.day;
+                prev[1] = ls.month;
+            }
+            if (ds.Count > 1)
+            {
+                var ls1 = ds[ds.Count - 2];
+                prev[2] = ls1.day;
+                prev[3] = ls1.month;
+            }
             return prev;
         }
         public List<string[]> searchAssignments(string searchTitle, List<string[]> currentFiles)

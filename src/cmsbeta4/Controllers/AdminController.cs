@@ -1,6 +1,7 @@
 using cmsbeta5.Models;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Web;
 using System.Web.Mvc;
 
@@ -166,7 +167,7 @@ namespace cmsbeta4.Controllers
                     {
                         finall += (i+1);
                     }
-                    db.insertLogin(finall,"evrotra","student",obj.Name);
+                    db.insertLogin(finall,ConfigurationManager.AppSettings["defaultPassword"],"student",obj.Name);
                 }
                 dataBase.Classes.Add(obj);
                 dataBase.SaveChanges();
@@ -202,7 +203,7 @@ namespace cmsbeta4.Controllers
 
                 cmsbeta5.Models.Login log = new cmsbeta5.Models.Login();
                 log.Id = obj.LoginId;
-                log.Password = "evrotra";
+                log.Password = System.Web.Helpers.Crypto.HashPassword(ConfigurationManager.AppSettings["defaultPassword"]);
                 log.Status = "teacher";
                 db.Logins.Add(log);
                 db.SaveChanges();
