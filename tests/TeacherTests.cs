@@ -45,10 +45,11 @@ public class TeacherTests
         await Submit(school, school.Students[0], first);
         await Submit(school, school.Students[0], second);
 
-        var found = (await teacher.Get($"Teacher/searchResult?keywords={second}&teacherName={Uri.EscapeDataString(school.Teacher)}")).Body;
+        var search = $"Teacher/searchResult?keywords={second}&teacherName={Uri.EscapeDataString(school.Teacher)}";
+        var found = (await teacher.Get(search)).Body;
         Assert.Contains(second, found);
         Assert.DoesNotContain(first.Split(' ')[0], found);
-        Assert.Equal("/", (await new Browser().Get($"Teacher/searchResult?keywords={second}&teacherName={Uri.EscapeDataString(school.Teacher)}")).Location);
+        Assert.Equal("/", (await new Browser().Get(search)).Location);
         var json = (await teacher.Post("Teacher/Search", ("input", first), ("id", school.Teacher))).Body;
         var table = System.Text.Json.JsonSerializer.Deserialize<string>(json);
         Assert.Contains("<td>" + System.Net.WebUtility.HtmlEncode(first) + "</td>", table);
