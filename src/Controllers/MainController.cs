@@ -24,37 +24,39 @@ namespace cmsbeta5.Controllers
             Login ob = new Login();
             ob.Id = id;
             ob.Password = pass;
-            cmsDataBase sobj = new cmsDataBase();
-            if (db.isValidLogin(ob.Id, ob.Password))
+            using (cmsDataBase sobj = new cmsDataBase())
             {
-               Login login =  sobj.Logins.Where(x =>x.Id == ob.Id).Select(x=>x).First();
+                if (db.isValidLogin(ob.Id, ob.Password))
+                {
+                   Login login =  sobj.Logins.Where(x =>x.Id == ob.Id).Select(x=>x).First();
                 
-                if (login.Status.Contains("freeze"))
+                    if (login.Status.Contains("freeze"))
+                    {
+                        return RedirectToAction("loginError","Main");
+                    }
+                    Session["user"] = ob.Id;
+                    if (ob.Id == "Admin")
+                    {
+
+                        return RedirectToAction("", "Admin");
+                    }
+                   else if (ob.Id.Contains("."))
+                    {
+                        tcr temp = sobj.tcrs.Where(x => x.LoginId == ob.Id).Select(x => x).First();
+                        return RedirectToAction("", "Teacher", new { id = temp.Name });
+                    }
+                    Student t = db.findStudent(ob.Id);
+                    if (t==null)
+                    {
+                        return RedirectToAction("loginError", "Main");
+                    }
+                    return RedirectToAction("", "Student", new {id = t.LoginId });
+
+                }
+                else
                 {
                     return RedirectToAction("loginError","Main");
                 }
-                Session["user"] = ob.Id;
-                if (ob.Id == "Admin")
-                {
-
-                    return RedirectToAction("", "Admin");
-                }
-               else if (ob.Id.Contains("."))
-                {
-                    tcr temp = sobj.tcrs.Where(x => x.LoginId == ob.Id).Select(x => x).First();
-                    return RedirectToAction("", "Teacher", new { id = temp.Name });
-                }
-                Student t = db.findStudent(ob.Id);
-                if (t==null)
-                {
-                    return RedirectToAction("loginError", "Main");
-                }
-                return RedirectToAction("", "Student", new {id = t.LoginId });
-
-            }
-            else
-            {
-                return RedirectToAction("loginError","Main");
             }
         }
         public ActionResult loginError()

@@ -298,7 +298,7 @@ namespace cmsbeta5.Models
             var temp = from x in context.Logins
                        where x.Id == id
                        select x;
-            Login log = temp.First();
+            Login log = temp.FirstOrDefault();
             if (log == null)
                 return false;
             log.Password = Crypto.HashPassword("RESET_PASSWORD_PLACEHOLDER");
@@ -311,7 +311,7 @@ namespace cmsbeta5.Models
             var temp = from x in context.Logins
                        where x.Id == Id
                        select x;
-            Login log = temp.First();
+            Login log = temp.FirstOrDefault();
             if (log != null && log.Status.Contains("freeze"))
             {
                 if (log.Status.Contains("student"))

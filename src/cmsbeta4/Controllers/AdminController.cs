@@ -138,39 +138,41 @@ namespace cmsbeta4.Controllers
             }
             try
             {
-                cmsbeta5.Models.cmsDataBase dataBase = new cmsbeta5.Models.cmsDataBase();
-                int TotaStudents = obj.TotaStudents;
-                string name = obj.Name;
-                name = name.Replace(' ', '-');
-                name += "F";
-                char[] charArry = obj.year.ToCharArray(0, obj.year.Length);
-                if (charArry.Length <= 0)
+                using (cmsbeta5.Models.cmsDataBase dataBase = new cmsbeta5.Models.cmsDataBase())
                 {
-                    return RedirectToAction("addStudentError", "Admin");
-                }
-                name += charArry[charArry.Length - 2];
-                name += charArry[charArry.Length - 1];
-                charArry = obj.Fall.ToCharArray(0, obj.Fall.Length);
-                name += charArry[0];
-                obj.Name = name;
-                name = obj.Name;
-                for (int i = 0; i < TotaStudents; i++)
-                {
-                    string finall = name;
-                    finall += "5";
-                    if (i < 9)
+                    int TotaStudents = obj.TotaStudents;
+                    string name = obj.Name;
+                    name = name.Replace(' ', '-');
+                    name += "F";
+                    char[] charArry = obj.year.ToCharArray(0, obj.year.Length);
+                    if (charArry.Length <= 0)
                     {
-                        finall += "0";
-                        finall += (i + 1);
+                        return RedirectToAction("addStudentError", "Admin");
                     }
-                    else
+                    name += charArry[charArry.Length - 2];
+                    name += charArry[charArry.Length - 1];
+                    charArry = obj.Fall.ToCharArray(0, obj.Fall.Length);
+                    name += charArry[0];
+                    obj.Name = name;
+                    name = obj.Name;
+                    for (int i = 0; i < TotaStudents; i++)
                     {
-                        finall += (i+1);
+                        string finall = name;
+                        finall += "5";
+                        if (i < 9)
+                        {
+                            finall += "0";
+                            finall += (i + 1);
+                        }
+                        else
+                        {
+                            finall += (i+1);
+                        }
+                        db.insertLogin(finall,ConfigurationManager.AppSettings["defaultPassword"],"student",obj.Name);
                     }
-                    db.insertLogin(finall,ConfigurationManager.AppSettings["defaultPassword"],"student",obj.Name);
+                    dataBase.Classes.Add(obj);
+                    dataBase.SaveChanges();
                 }
-                dataBase.Classes.Add(obj);
-                dataBase.SaveChanges();
 
             }
             catch (Exception e)
@@ -198,19 +200,21 @@ namespace cmsbeta4.Controllers
                     }
                 }
 
-                cmsbeta5.Models.cmsDataBase db = new cmsbeta5.Models.cmsDataBase();
-                obj.LoginId = obj.Name.Replace(' ', '.');
+                using (cmsbeta5.Models.cmsDataBase db = new cmsbeta5.Models.cmsDataBase())
+                {
+                    obj.LoginId = obj.Name.Replace(' ', '.');
 
-                cmsbeta5.Models.Login log = new cmsbeta5.Models.Login();
-                log.Id = obj.LoginId;
-                log.Password = System.Web.Helpers.Crypto.HashPassword(ConfigurationManager.AppSettings["defaultPassword"]);
-                log.Status = "teacher";
-                db.Logins.Add(log);
-                db.SaveChanges();
-                db.tcrs.Add(obj);
-                db.SaveChanges();
+                    cmsbeta5.Models.Login log = new cmsbeta5.Models.Login();
+                    log.Id = obj.LoginId;
+                    log.Password = System.Web.Helpers.Crypto.HashPassword(ConfigurationManager.AppSettings["defaultPassword"]);
+                    log.Status = "teacher";
+                    db.Logins.Add(log);
+                    db.SaveChanges();
+                    db.tcrs.Add(obj);
+                    db.SaveChanges();
 
 
+                }
             }
             catch (Exception e)
             {
@@ -261,14 +265,16 @@ namespace cmsbeta4.Controllers
             try
             {
                 cmsbeta5.Models.Subject s = new cmsbeta5.Models.Subject();
-                cmsbeta5.Models.cmsDataBase db = new cmsbeta5.Models.cmsDataBase();
-                int id = 22;
-                s.Id = id;
-                s.Name = obj.Name;
-                s.TeacherId = obj.TeacherId;
-                s.ClassName = obj.ClassName;
-                db.Subjects.Add(s);
-                db.SaveChanges();
+                using (cmsbeta5.Models.cmsDataBase db = new cmsbeta5.Models.cmsDataBase())
+                {
+                    int id = 22;
+                    s.Id = id;
+                    s.Name = obj.Name;
+                    s.TeacherId = obj.TeacherId;
+                    s.ClassName = obj.ClassName;
+                    db.Subjects.Add(s);
+                    db.SaveChanges();
+                }
             }
             catch (Exception e)
             {
