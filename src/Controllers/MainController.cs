@@ -28,7 +28,7 @@ namespace cmsbeta5.Controllers
             {
                 if (db.isValidLogin(ob.Id, ob.Password))
                 {
-                   Login login =  sobj.Logins.Where(x =>x.Id == ob.Id).Select(x=>x).First();
+                   Login login =  sobj.Logins.Where(x =>x.Id == ob.Id).First();
                 
                     if (login.Status.Contains("freeze"))
                     {
@@ -42,7 +42,7 @@ namespace cmsbeta5.Controllers
                     }
                    else if (ob.Id.Contains("."))
                     {
-                        tcr temp = sobj.tcrs.Where(x => x.LoginId == ob.Id).Select(x => x).First();
+                        tcr temp = sobj.tcrs.Where(x => x.LoginId == ob.Id).First();
                         return RedirectToAction("", "Teacher", new { id = temp.Name });
                     }
                     Student t = db.findStudent(ob.Id);

@@ -28,13 +28,11 @@ namespace cmsbeta5.Controllers
  	        }
             List<Subject> listofclass = null;
             var query = from x in entries.tcrs where x.Name == id select x;
-            var q = from x in query select x;  
-            if (q.Count() != 0)
+            if (query.Count() != 0)
             {
-                teacher = q.First();
                 teacher = new tcr();
-                teacher.LoginId = q.First().LoginId;
-                teacher.Name = q.First().Name;
+                teacher.LoginId = query.First().LoginId;
+                teacher.Name = query.First().Name;
             }
             else
             {
@@ -43,13 +41,12 @@ namespace cmsbeta5.Controllers
 
                ViewBag.teacher = teacher;
 
-               var classque = from x in entries.Subjects where x.TeacherId == teacher.LoginId select x;
-               var  finalQuery = from x in classque select x;
+               var subjects = from x in entries.Subjects where x.TeacherId == teacher.LoginId select x;
 
-            if (finalQuery.Count() > 0)
+            if (subjects.Count() > 0)
                 {
                     listofclass = new List<Subject>();
-                    foreach (var a in finalQuery)
+                    foreach (var a in subjects)
                     {
                         listofclass.Add(a);
                     }
@@ -82,7 +79,7 @@ namespace cmsbeta5.Controllers
                 ViewBag.teacher = t.Name;
                 return View();
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return RedirectToAction("errorMsg", new { msg = "An Error Has Occured", className = className });
             }
@@ -99,13 +96,11 @@ namespace cmsbeta5.Controllers
 
             cmsDataBase entries = new cmsDataBase();
             var query = from x in entries.tcrs where x.Name == teacherName select x;
-            var q = from x in query select x;
-            if (q.Count() != 0)
+            if (query.Count() != 0)
             {
-                teacher = q.First();
                 teacher = new tcr();
-                teacher.LoginId = q.First().LoginId;
-                teacher.Name = q.First().Name;
+                teacher.LoginId = query.First().LoginId;
+                teacher.Name = query.First().Name;
             }
             else
             {
@@ -115,13 +110,12 @@ namespace cmsbeta5.Controllers
             ViewBag.teacher = teacher;
     
 
-            var classque = from x in entries.Subjects where x.TeacherId == teacher.LoginId select x;
-            var finalQuery = from x in classque select x;
+            var subjects = from x in entries.Subjects where x.TeacherId == teacher.LoginId select x;
 
-            if (finalQuery.Count() > 0)
+            if (subjects.Count() > 0)
             {
                 listofclass = new List<Subject>();
-                foreach (var a in finalQuery)
+                foreach (var a in subjects)
                 {
                     listofclass.Add(a);
                 }
@@ -195,7 +189,7 @@ namespace cmsbeta5.Controllers
                 tcr t= db.findTeacher(tId);
                 return RedirectToAction("errorMsg", new { msg = "Assignment Has Been Uploaded And Given to the Respective Students", className = t.Name});
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 tcr t = db.findTeacher(tId);
 
@@ -257,7 +251,7 @@ namespace cmsbeta5.Controllers
                         {
                             if (list2.Count >= 1)
                             {
-                                Attendence att = list2[list2.Count() - 1];
+                                Attendence att = list2[list2.Count - 1];
                                 if (att.status == 0)
                                 {
                                     a[1] = "A";
@@ -270,9 +264,7 @@ namespace cmsbeta5.Controllers
                             }
                             if (list2.Count > 1)
                             {
-                                Attendence att = list2[list2.Count() - 1];
-
-                                Attendence att2 = list2[list2.Count() - 2];
+                                Attendence att2 = list2[list2.Count - 2];
                                 if (att2.status == 0)
                                 {
                                     a[2] = "A";
@@ -292,7 +284,7 @@ namespace cmsbeta5.Controllers
 
                 return View();
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 
                 return RedirectToAction("errorMsg", new { msg = "Error Has Occured", className = t.Name });
@@ -453,7 +445,7 @@ namespace cmsbeta5.Controllers
                     ViewBag.status = per;
                     ViewBag.list = list;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     s = new List<Student>();
                     list = new List<Grade>();
@@ -529,8 +521,6 @@ namespace cmsbeta5.Controllers
             {
                 return RedirectToAction("Index", "Main");
             }
-            String activityName = Request.Form["activityName"];
-            String marks = Request.Form["marks"];
             String className = Request.Form["className"];
             List<Student> s = db.listOfStudents(className);
             Subject sub = db.findSubject(className);
@@ -581,14 +571,12 @@ namespace cmsbeta5.Controllers
             List<Subject> listofclass = null;
             cmsDataBase entries = new cmsDataBase();
             var query = from x in entries.tcrs where x.Name == id select x;
-            var q = from x in query select x;
 
-            if (q.Count() != 0)
+            if (query.Count() != 0)
             {
-                teacher = q.First();
                 teacher = new tcr();
-                teacher.LoginId = q.First().LoginId;
-                teacher.Name = q.First().Name;
+                teacher.LoginId = query.First().LoginId;
+                teacher.Name = query.First().Name;
             }
             else
             {
@@ -597,12 +585,11 @@ namespace cmsbeta5.Controllers
 
             ViewBag.teacher = teacher;
 
-            var classque = from x in entries.Subjects where x.TeacherId== teacher.LoginId select x;
-            var finalQuery = from x in classque select x;
-             if (finalQuery.Count() > 0)
+            var subjects = from x in entries.Subjects where x.TeacherId== teacher.LoginId select x;
+             if (subjects.Count() > 0)
             {
                 listofclass = new List<Subject>();
-                foreach (var a in finalQuery)
+                foreach (var a in subjects)
                 {
                     listofclass.Add(a);
                 }

@@ -76,8 +76,6 @@ namespace cmsbeta5.Models
                      select x;
             if (hm.Count() > 0)
             {
-                var def = context.Subjects.Where(x => x.ClassName == className).First();
-
                 var oop = from x in context.Students
                           where x.ClassName == className
                           select x;
@@ -161,7 +159,7 @@ namespace cmsbeta5.Models
             temp.studentId = studentId;
             temp.grade1 = grade;
             temp.teacherId = teacherid;
-            var q = context.Subjects.Where(x=>x.TeacherId==teacherid && x.Name==subjectName).Select(x=>x).First().Id;            temp.subjectName = q;
+            temp.subjectName = context.Subjects.Where(x=>x.TeacherId==teacherid && x.Name==subjectName).First().Id;
             context.Grades.Add(temp);
             context.SaveChanges();
         }
@@ -185,7 +183,7 @@ namespace cmsbeta5.Models
         public string[] getStudentData(string id,int subject)
         {
             string[] data = new string[100];
-            Subject sub = context.Subjects.Where(x => x.Id == subject).Select(x => x).First();
+            Subject sub = context.Subjects.Where(x => x.Id == subject).First();
             data[0] = sub.Name;
             var get=from x in context.Grades
                     where x.studentId==id && x.subjectName==sub.Id
@@ -284,10 +282,8 @@ namespace cmsbeta5.Models
         public List<Login> listOfFreezeAccounts()
         {
             var temp = context.Logins.Where(x => x.Status.Contains("freeze"));
-            var tp = from x in temp
-                     select x;
             List<Login> l1 = new List<Login>();
-            foreach (var v in tp)
+            foreach (var v in temp)
             {
                 l1.Add(v);
             }
@@ -379,7 +375,6 @@ namespace cmsbeta5.Models
                           where x.className == className
                           select x;
             string[] prev= new string[4];
-            int num=numDays.Count();
 
             List<attend> ds = new List<attend>();
             foreach (var v in numDays.OrderBy(x => x.Id))

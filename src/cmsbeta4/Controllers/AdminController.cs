@@ -84,7 +84,6 @@ namespace cmsbeta4.Controllers
             }
             string pPassword = Request.Form["pPassword"];
             string nPassword = Request.Form["nPassword"];
-            string userName = Request.Form["userName"];
           
             if (db.isValidLogin( "Admin", pPassword))
             {
@@ -130,7 +129,7 @@ namespace cmsbeta4.Controllers
             db.unfreezeAccount(loginId);
             return RedirectToAction("Index", "Admin");
         }
-        public ActionResult class1(cmsbeta5.Models.Class obj)
+        public ActionResult class1(Class obj)
         {
             if (Session["user"] == null)
             {
@@ -138,7 +137,7 @@ namespace cmsbeta4.Controllers
             }
             try
             {
-                using (cmsbeta5.Models.cmsDataBase dataBase = new cmsbeta5.Models.cmsDataBase())
+                using (cmsDataBase dataBase = new cmsDataBase())
                 {
                     int TotaStudents = obj.TotaStudents;
                     string name = obj.Name;
@@ -154,7 +153,6 @@ namespace cmsbeta4.Controllers
                     charArry = obj.Fall.ToCharArray(0, obj.Fall.Length);
                     name += charArry[0];
                     obj.Name = name;
-                    name = obj.Name;
                     for (int i = 0; i < TotaStudents; i++)
                     {
                         string finall = name;
@@ -175,13 +173,13 @@ namespace cmsbeta4.Controllers
                 }
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return RedirectToAction("displayMsg", "Admin", new { msg = "An error Has Occured" }); ;
+                return RedirectToAction("displayMsg", "Admin", new { msg = "An error Has Occured" });
             }
             return RedirectToAction("displayMsg", "Admin", new { msg = "Class Has been added" });
         }
-        public ActionResult addingTeacher(cmsbeta5.Models.tcr obj)
+        public ActionResult addingTeacher(tcr obj)
         {
             if (Session["user"] == null)
             {
@@ -200,11 +198,11 @@ namespace cmsbeta4.Controllers
                     }
                 }
 
-                using (cmsbeta5.Models.cmsDataBase db = new cmsbeta5.Models.cmsDataBase())
+                using (cmsDataBase db = new cmsDataBase())
                 {
                     obj.LoginId = obj.Name.Replace(' ', '.');
 
-                    cmsbeta5.Models.Login log = new cmsbeta5.Models.Login();
+                    Login log = new Login();
                     log.Id = obj.LoginId;
                     log.Password = System.Web.Helpers.Crypto.HashPassword(ConfigurationManager.AppSettings["defaultPassword"]);
                     log.Status = "teacher";
@@ -216,7 +214,7 @@ namespace cmsbeta4.Controllers
 
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return RedirectToAction("addTeacherError", "Admin");
             }
@@ -256,7 +254,7 @@ namespace cmsbeta4.Controllers
             }
             return View();
         }
-        public ActionResult setSubjects(cmsbeta5.Models.Subject obj)
+        public ActionResult setSubjects(Subject obj)
         {
             if (Session["user"] == null)
             {
@@ -264,11 +262,10 @@ namespace cmsbeta4.Controllers
             }
             try
             {
-                cmsbeta5.Models.Subject s = new cmsbeta5.Models.Subject();
-                using (cmsbeta5.Models.cmsDataBase db = new cmsbeta5.Models.cmsDataBase())
+                Subject s = new Subject();
+                using (cmsDataBase db = new cmsDataBase())
                 {
-                    int id = 22;
-                    s.Id = id;
+                    s.Id = 22;
                     s.Name = obj.Name;
                     s.TeacherId = obj.TeacherId;
                     s.ClassName = obj.ClassName;
@@ -276,9 +273,9 @@ namespace cmsbeta4.Controllers
                     db.SaveChanges();
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return RedirectToAction("displayMsg", "Admin", new { msg = "An Error Has Occured" }); ;
+                return RedirectToAction("displayMsg", "Admin", new { msg = "An Error Has Occured" });
 
             }
             return RedirectToAction("displayMsg", "Admin", new { msg = "Subject Has been set" });
@@ -295,7 +292,7 @@ namespace cmsbeta4.Controllers
             if (list==null)
             {
                 list = new List<Login>();
-                cmsbeta5.Models.Login l = new Login();
+                Login l = new Login();
                 l.Id = "No current Freeze Accounts";
                 list.Add(l);
             }
