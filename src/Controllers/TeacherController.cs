@@ -239,19 +239,19 @@ namespace cmsbeta5.Controllers
                 {
                     foreach (Student l in s)
                     {
-                        List<Attendence> list2 = db.getLastAttendence(l.LoginId);
+                        List<Attendence> attendance = db.getLastAttendence(l.LoginId);
                         String[] a = new String[3];
                         a[0] = l.LoginId;
-                        if (list2 == null)
+                        if (attendance == null)
                         {
                             a[1] = "NA";
                             a[2] = "NA";
                         }
                         else
                         {
-                            if (list2.Count >= 1)
+                            if (attendance.Count >= 1)
                             {
-                                Attendence att = list2[list2.Count - 1];
+                                Attendence att = attendance[attendance.Count - 1];
                                 if (att.status == 0)
                                 {
                                     a[1] = "A";
@@ -262,9 +262,9 @@ namespace cmsbeta5.Controllers
                                 }
                                 a[2] = "NA";
                             }
-                            if (list2.Count > 1)
+                            if (attendance.Count > 1)
                             {
-                                Attendence att2 = list2[list2.Count - 2];
+                                Attendence att2 = attendance[attendance.Count - 2];
                                 if (att2.status == 0)
                                 {
                                     a[2] = "A";
@@ -323,10 +323,10 @@ namespace cmsbeta5.Controllers
                 return RedirectToAction("Index", "Main");
             }
             String date = Request.Form["date"];
-            String[] dat = date.Split('-');
-            String day = dat[2];
-            String month = dat[1];
-            String year = dat[0];
+            String[] parts = date.Split('-');
+            String day = parts[2];
+            String month = parts[1];
+            String year = parts[0];
 
             String className = Request.Form["className"];
             String subjectId = Request.Form["subjectId"];
@@ -334,18 +334,18 @@ namespace cmsbeta5.Controllers
 
             if (db.insertDate(className, subId, day, month, year))
             {
-                int i = db.getDateId(className, subId, day, month, year);
+                int dateId = db.getDateId(className, subId, day, month, year);
                 List<Student> s = db.listOfStudents(className);
                 foreach (Student stu in s)
                 {
                     String value = Request.Form[stu.LoginId];
                     if (value != null)
                     {
-                        db.insertDate(stu.LoginId, i, 1);
+                        db.insertDate(stu.LoginId, dateId, 1);
                     }
                     else
                     {
-                        db.insertDate(stu.LoginId, i, 0);
+                        db.insertDate(stu.LoginId, dateId, 0);
                     }
                 }
             }

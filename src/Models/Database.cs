@@ -48,42 +48,42 @@ namespace cmsbeta5.Models
             var temp = from x in context.Students
                        where x.LoginId == id
                        select x;
-            var q = temp.First();
-            var ct = from x in context.Subjects
-                     where x.ClassName == q.ClassName
+            var student = temp.First();
+            var subjects = from x in context.Subjects
+                     where x.ClassName == student.ClassName
                      select x;
-            List<Subject> cc = new List<Subject>();
-            foreach (var x in ct)
+            List<Subject> list = new List<Subject>();
+            foreach (var x in subjects)
             {
-                cc.Add(x);
+                list.Add(x);
             }
-            return cc;
+            return list;
         }
-        public Subject findSubject(string id)
+        public Subject findSubject(string className)
         {
-            var hm=from x in context.Subjects
-            where x.ClassName == id
+            var subjects=from x in context.Subjects
+            where x.ClassName == className
             select x;
-            if (hm.Count() > 0)
-                return hm.First();
+            if (subjects.Count() > 0)
+                return subjects.First();
             return null;
         }
         public List<Student> listOfStudents(string className)
         {
             List<Student> list = new List<Student>();
-            var hm = from x in context.Subjects
+            var subjects = from x in context.Subjects
                      where x.ClassName==className
                      select x;
-            if (hm.Count() > 0)
+            if (subjects.Count() > 0)
             {
-                var oop = from x in context.Students
+                var students = from x in context.Students
                           where x.ClassName == className
                           select x;
-                if (oop.Count() > 0)
+                if (students.Count() > 0)
                 {
-                    foreach (Student list1 in oop)
+                    foreach (Student student in students)
                     {
-                        list.Add(list1);
+                        list.Add(student);
                     }
                     return list;
                 }
@@ -185,19 +185,19 @@ namespace cmsbeta5.Models
             string[] data = new string[100];
             Subject sub = context.Subjects.Where(x => x.Id == subject).First();
             data[0] = sub.Name;
-            var get=from x in context.Grades
+            var grades=from x in context.Grades
                     where x.studentId==id && x.subjectName==sub.Id
                     select x;
-            var get1 = get.FirstOrDefault();
-            data[1] = get1 == null ? null : get1.grade1;
+            var grade = grades.FirstOrDefault();
+            data[1] = grade == null ? null : grade.grade1;
 
-            var pats = from x in context.attends
+            var subjectDays = from x in context.attends
                          where x.subjectId == sub.Id
                          select x;
             List<attend> days = new List<attend>();
-            foreach(var daysDone in pats)
+            foreach(var day in subjectDays)
             {
-                days.Add(daysDone);
+                days.Add(day);
             }
 
 
@@ -221,7 +221,7 @@ namespace cmsbeta5.Models
             }
             if (present != 0)
             {
-                present = present * 100 / pats.Count();
+                present = present * 100 / subjectDays.Count();
                 data[2] = present.ToString();
             }
             else
@@ -350,48 +350,48 @@ namespace cmsbeta5.Models
         }
         public List<string[]> dataOfAssignments(string teacherId)
         {
-                List<string[]> t1 = new List<string[]>();
+                List<string[]> rows = new List<string[]>();
             
                 var temp = from x in context.Activities
                            where x.teacherId==teacherId
                            select x;
                 foreach(var x in temp.ToList()){
-                    var temp1 = from y in context.Assignments
+                    var assignments = from y in context.Assignments
                     where y.activityId == x.Id
                     select y;
-                    foreach(var y in temp1) {
-                        string[] q = new string[3];
-                        q[0] = y.studentId;
-                        q[1] = x.description;
-                        q[2] = x.className;
-                        t1.Add(q);
+                    foreach(var y in assignments) {
+                        string[] row = new string[3];
+                        row[0] = y.studentId;
+                        row[1] = x.description;
+                        row[2] = x.className;
+                        rows.Add(row);
                     }
                 }
-            return t1;
+            return rows;
         }
         public string[] getPreviousDate(string className)
         {
-            var numDays = from x in context.attends
+            var days = from x in context.attends
                           where x.className == className
                           select x;
             string[] prev= new string[4];
 
-            List<attend> ds = new List<attend>();
-            foreach (var v in numDays.OrderBy(x => x.Id))
+            List<attend> dayList = new List<attend>();
+            foreach (var v in days.OrderBy(x => x.Id))
             {
-                ds.Add(v);
+                dayList.Add(v);
             }
-            if (ds.Count > 0)
+            if (dayList.Count > 0)
             {
-                var ls = ds[ds.Count - 1];
-                prev[0] = ls.day;
-                prev[1] = ls.month;
+                var last = dayList[dayList.Count - 1];
+                prev[0] = last.day;
+                prev[1] = last.month;
             }
-            if (ds.Count > 1)
+            if (dayList.Count > 1)
             {
-                var ls1 = ds[ds.Count - 2];
-                prev[2] = ls1.day;
-                prev[3] = ls1.month;
+                var beforeLast = dayList[dayList.Count - 2];
+                prev[2] = beforeLast.day;
+                prev[3] = beforeLast.month;
             }
             return prev;
         }

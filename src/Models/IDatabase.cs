@@ -17,8 +17,8 @@ namespace cmsbeta5.Models
         List<Student> listOfStudents(string className);
         void assignActivity(string teacherId, string className, string activity, string filepath);
         tcr findTeacher(string id);
-        Subject findSubject(string id);
-        List<Activity> findActivities(string id);
+        Subject findSubject(string className);
+        List<Activity> findActivities(string className);
         void submitAssignment(string studentId, int activityId, string filePath);
         bool findActivity(string studentId, int activityId);
         void markActivity(string studentId, int activityId, int mark);

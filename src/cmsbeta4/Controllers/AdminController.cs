@@ -155,18 +155,18 @@ namespace cmsbeta4.Controllers
                     obj.Name = name;
                     for (int i = 0; i < TotaStudents; i++)
                     {
-                        string finall = name;
-                        finall += "5";
+                        string studentId = name;
+                        studentId += "5";
                         if (i < 9)
                         {
-                            finall += "0";
-                            finall += (i + 1);
+                            studentId += "0";
+                            studentId += (i + 1);
                         }
                         else
                         {
-                            finall += (i+1);
+                            studentId += (i+1);
                         }
-                        db.insertLogin(finall,ConfigurationManager.AppSettings["defaultPassword"],"student",obj.Name);
+                        db.insertLogin(studentId,ConfigurationManager.AppSettings["defaultPassword"],"student",obj.Name);
                     }
                     dataBase.Classes.Add(obj);
                     dataBase.SaveChanges();
